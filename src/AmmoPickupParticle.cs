@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AmmoPickupParticle : PoolableParticle
+{
+    public static ObjectPool<PoolableObject> Pool = null;
+
+    public override void ReturnToPool()
+    {
+        Pool.ReturnToPool(this);
+    }
+
+    public void OnParticleSystemStopped()
+    {
+        ReturnToPool();
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Declares results that carry a Status, and callbacks that take a typed result.
+ */
+namespace Com.Google.Android.Gms.Common.Api {
+    public interface Result {
+        Status getStatus();
+    }
+
+    public interface ResultCallback<R> where R : Result {
+        void onResult(R arg_Result_1);
+    }
+}

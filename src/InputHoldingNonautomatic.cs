@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Semi-automatic: the shot fired on touch start is the only one, and this state only waits for
+/// release.
+/// </summary>
+public class InputHoldingNonautomatic : InputState
+{
+    public override void Action(InputManager instance)
+    {
+        if (Input.GetTouch(instance.FingerId).phase == TouchPhase.Ended)
+        {
+            instance.TouchFinished();
+        }
+    }
+
+}
