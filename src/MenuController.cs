@@ -176,7 +176,7 @@ public class MenuController : MonoBehaviour {
             } else {
                 if(skinID == 0) {
 
-                    if(MainWeaponList[_selectedWeapon].Skins[skinID]._PriceType == SkinPriceType.Coins) {
+                    if(MainWeaponList[_selectedWeapon].Skins[skinID]._PriceType == WeaponSkin.PriceType.coins) {
                         SetActionToBuyForCoins();
                     } else {
                         SetActionToBuyForAds();
@@ -184,7 +184,7 @@ public class MenuController : MonoBehaviour {
 
                 } else if(_weaponUnlocked) {
 
-                    if(MainWeaponList[_selectedWeapon].Skins[skinID]._PriceType == SkinPriceType.Coins) {
+                    if(MainWeaponList[_selectedWeapon].Skins[skinID]._PriceType == WeaponSkin.PriceType.coins) {
                         SetActionToBuyForCoins();
                     } else {
                         SetActionToBuyForAds();
