@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         /// <summary>The first active camera tagged MainCamera.</summary>
@@ -89,8 +88,6 @@ namespace UnityEngine
     {
         public float duration = 0.5f;
         private float _playedFor = -1;
-
-        public bool isPlaying => _playedFor >= 0;
 
         public void Play() => _playedFor = 0;
 
