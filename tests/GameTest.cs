@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -28,6 +29,7 @@ public abstract class GameTest : IDisposable
         ApplicationModel.SelectedWeapon = null;
         ApplicationModel.SelectedSkin = null;
         Scene.Register();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Console.SetOut(_output);
     }
 
