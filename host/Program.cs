@@ -32,17 +32,14 @@ public static class Program
     public static void Load(string scene)
     {
         Engine.LoadScene(scene);
-        Console.WriteLine("[scene " + scene + "]");
     }
 
     public static void Frames(int count)
     {
         for (int i = 0; i < count && !Engine.QuitRequested; i++)
         {
-            string scene = Engine.ActiveScene;
             Engine.Frame();
             Input.KeysDown.Clear();
-            if (Engine.ActiveScene != scene) Console.WriteLine("[scene " + Engine.ActiveScene + "]");
         }
     }
 

@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The development scenes (J19-J25), driven through the host's commands.</summary>
 public class DevSceneTests : GameTest
 {
-    // Printed vectors use the current culture; the host sets the invariant one.
-
     [Fact]
     public void ClearPlayerPrefsAddsThousandCoinsAndWipesEverything()
     {
@@ -52,8 +50,8 @@ public class DevSceneTests : GameTest
     {
         Load("LevelGenScene");
         levelGenImitator gen = Find<levelGenImitator>();
-        var p = new List<float> { gen.InitialP, gen.CurrentP };
-        for (int frame = 2; frame <= 18; frame++)
+        var p = new List<float> { gen.CurrentP };
+        for (int frame = 1; frame <= 18; frame++)
         {
             Run("wait 0.0167");
             p.Add(gen.CurrentP);

@@ -33,12 +33,8 @@ public abstract class GameTest : IDisposable
         Console.SetOut(_output);
     }
 
-    /// <summary>Loads a scene as the host does and runs its first frame.</summary>
-    protected void Load(string scene)
-    {
-        Program.Load(scene);
-        Program.Frames(1);
-    }
+    /// <summary>Loads a scene as the host does: built, awake and started.</summary>
+    protected void Load(string scene) => Program.Load(scene);
 
     /// <summary>Runs host commands; returns what was printed while they ran.</summary>
     protected string Run(params string[] commands)
