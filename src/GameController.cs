@@ -54,14 +54,14 @@ public class GameController : MonoBehaviour
                 // Managers read these values in Initialize, so they have to be set before
                 // InitializeAll.
                 PrepareManagersData();
+                // Inscription placement in the managers' initialization reads the best score.
+                GetSavedBestScore();
                 if (ManagersList.InitializeAll())
                 {
                     AddEventListeners();
                     LoadSelectedWeaponShotSound();
-                    // Coins and best score are loaded after the managers exist, because UI updates
-                    // and inscription placement go through them.
+                    // Coins are loaded after the managers exist, because UI updates go through them.
                     GetSavedCoins();
-                    GetSavedBestScore();
                     ResetValues();
                     Vibration.Prepare();
                     StartGame();

@@ -192,10 +192,12 @@ namespace RunTests
         private static GameObject GameObjectNamed(string name) => Engine.SceneObjects(true).First(g => g.name == name);
 
         [Fact]
-        public void BestAndLastMarkersAfterARestart()
+        public void BestMarkerFromTheFirstRunAndLastAfterARestart()
         {
             PlayerPrefs.SetInt("bestScore", 100);
             Begin();
+            Assert.Equal("BEST: 100", Shown("BestInscription"));
+            Assert.Equal(100, GameObjectNamed("BestInscription").transform.position.y, 3);
             ClearPickups();
             Run("wait 0.5");
             Fall();
