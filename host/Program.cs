@@ -75,6 +75,7 @@ public static class Program
                     Frames(1);
                     break;
                 case "click": Click(rest); break;
+                case "fields": Print(Find(rest)); break;
                 case "drag": Drag(float.Parse(rest, CultureInfo.InvariantCulture)); break;
                 case "type":
                     InputField field = Engine.FindObject<InputField>();
@@ -89,8 +90,17 @@ public static class Program
         }
         catch (Exception e)
         {
-            Console.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message);
+            Console.WriteLine("error: " + e.GetBaseException().Message);
         }
+    }
+
+    /// <summary>The scene's component of that type, an active one first.</summary>
+    private static Component Find(string type)
+    {
+        Component component = Engine.SceneObjects().OrderBy(g => !g.activeInHierarchy)
+            .Select(g => g.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == type)).FirstOrDefault(c => c != null);
+        if (component == null) throw new Exception("no " + type + " in the scene");
+        return component;
     }
 
     /// <summary>What a button does: a public method of the scene's object of that type.</summary>
@@ -98,15 +108,23 @@ public static class Program
     {
         string[] words = rest.Split(' ', 2);
         string[] target = words[0].Split('.');
-        Component component = Engine.SceneObjects().OrderBy(g => !g.activeInHierarchy)
-            .Select(g => g.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == target[0])).FirstOrDefault(c => c != null);
-        if (component == null) throw new Exception("no " + target[0] + " in the scene");
+        Component component = Find(target[0]);
         int argCount = words.Length > 1 ? 1 : 0;
         MethodInfo method = component.GetType().GetMethods().First(m => m.Name == target[1] && m.GetParameters().Length == argCount);
         object[] args = argCount == 0 ? new object[0]
             : new[] { Convert.ChangeType(words[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-        object result = method.Invoke(component, args);
+        Print(method.Invoke(component, args));
+    }
+
+    /// <summary>A value as itself; an object as its public fields.</summary>
+    private static void Print(object result)
+    {
         if (result == null) return;
+        if (result.GetType().IsPrimitive || result is string)
+        {
+            Console.WriteLine("  " + result);
+            return;
+        }
         foreach (FieldInfo f in result.GetType().GetFields())
         {
             object value = f.GetValue(result);
@@ -139,6 +157,7 @@ public static class Program
             if (g.GetComponent<Text>() is Text text) parts.Append(" \"" + text.text + "\"");
             if (g.GetComponent<TMP_Text>() is TMP_Text tmp) parts.Append(" \"" + tmp.text + "\"");
             if (g.GetComponent<Image>() is Image image && image.sprite != null) parts.Append(" sprite " + image.sprite.name);
+            if (g.GetComponent<Renderer>() is Renderer renderer && renderer.material != null) parts.Append(" material " + renderer.material.name);
             if (g.GetComponent<Animator>() is Animator animator && animator.State != "") parts.Append(" animator " + animator.State);
             if (parts.Length > 0) Console.WriteLine("  " + Path(g) + ":" + parts);
         }

@@ -1,5 +1,5 @@
-// Stand-in for Unity Ads (an ad service): an ad is ready unless a test says otherwise, and a shown
-// ad prints that it ran and reports Finished.
+// Stand-in for Unity Ads (an ad service): an ad is ready unless the environment variable NO_ADS is
+// set or a test says otherwise, and a shown ad prints that it ran and reports Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,7 +14,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         /// <summary>Whether an ad can be had; false stands for no connection.</summary>
-        public static bool Ready = true;
+        public static bool Ready = Environment.GetEnvironmentVariable("NO_ADS") == null;
 
         public static bool IsReady(string placementId) => Ready;
 

@@ -80,7 +80,11 @@ namespace UnityEngine
             return _sounds.Count - 1;
         }
 
-        public void PlaySound(int id) => Console.WriteLine("[sound " + _sounds[id] + "]");
+        public void PlaySound(int id)
+        {
+            // Like a sound pool, an id that isn't loaded plays nothing.
+            if (id >= 0 && id < _sounds.Count) Console.WriteLine("[sound " + _sounds[id] + "]");
+        }
 
         public int PlayInterruptibleSound(int id)
         {
@@ -90,6 +94,10 @@ namespace UnityEngine
 
         public void InterruptSound(int streamId) => Console.WriteLine("[sound stream " + streamId + " stopped]");
 
-        public void Release() => _sounds.Clear();
+        public void Release()
+        {
+            _sounds.Clear();
+            Console.WriteLine("[audio released]");
+        }
     }
 }
