@@ -85,6 +85,7 @@ public class BlueprintBuilder : MonoBehaviour
         Blueprint.CoinsPositions = new List<Vector3>();
         Blueprint.SpringboardsPositions = new List<Vector3>();
         Blueprint.SpringboardRotations = new List<Quaternion>();
+        Blueprint.AmmoPosition = Vector3.zero;
     }
 
     /// <summary>

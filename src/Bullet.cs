@@ -83,9 +83,8 @@ public class Bullet : MonoBehaviour
 
     private void ReflectBullet(Vector3 normal)
     {
-        // Vector3.Reflect mirrors the whole position through the plane with this normal. For
-        // example, (3.2, 7, 0) with normal right becomes (-3.2, 7, 0).
-        transform.position = Vector3.Reflect(transform.position, normal);
+        // The heading is mirrored off the border, so a bullet going right turns back to the left.
+        transform.forward = Vector3.Reflect(transform.forward, normal);
         // Each ricochet costs 1 or 2, because integer Random.Range excludes its upper bound. With
         // MaxReflections 3, a bullet lasts through one to three ricochets and returns to the pool
         // on the bounce that takes the count below 0.

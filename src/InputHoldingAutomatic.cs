@@ -7,8 +7,7 @@ public class InputHoldingAutomatic : InputState
 {
     public override void Action(InputManager instance)
     {
-        // GetTouch is looked up by index, while FingerId holds a touch's finger id.
-        if (Input.GetTouch(instance.FingerId).phase == TouchPhase.Ended)
+        if (TouchReleased(instance.FingerId))
         {
             instance.TouchFinished();
         }

@@ -8,7 +8,7 @@ public class InputHoldingNonautomatic : InputState
 {
     public override void Action(InputManager instance)
     {
-        if (Input.GetTouch(instance.FingerId).phase == TouchPhase.Ended)
+        if (TouchReleased(instance.FingerId))
         {
             instance.TouchFinished();
         }

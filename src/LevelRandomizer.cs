@@ -56,8 +56,8 @@ public class LevelRandomizer : MonoBehaviour
                 if (selectedBlueprint == _previousBlueprint)
                 {
                     rand = rand + 1;
-                    rand = rand % ZonesBlueprints.Count;
-                    selectedBlueprint = ZonesBlueprints[rand];
+                    rand = rand % ZonesBlueprintsWithSprings.Count;
+                    selectedBlueprint = ZonesBlueprintsWithSprings[rand];
                 }
                 _currentSpringAppearanceP = DefaultSpringAppearanceP;
                 _previousZoneContainSpring = true;

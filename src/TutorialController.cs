@@ -104,8 +104,8 @@ public class TutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Also used on restart, so every piece of tutorial state is reset here, including the trigger
-    /// latch.
+    /// Also used on restart, after ResetTutorial drops the last cycle's listeners, so the rest of the
+    /// tutorial state is reset here, including the trigger latch.
     /// </summary>
     private void StartTutor()
     {
@@ -262,6 +262,11 @@ public class TutorialController : MonoBehaviour
     public void ResetTutorial()
     {
         ManagersList.ResetAll();
+        // A restart in the middle of a cycle drops its listeners and slow motion.
+        Time.timeScale = 1f;
+        SingletonManager<InputManager>.Instance.FireEvent.RemoveListener(TapFromSlowmotion);
+        TutorialRotationSniffer.TargetRotationReachedEvent.RemoveListener(TargetRotationReachedEventHandler);
+        TutorialRotationSniffer.TargetRotationReachedEvent.RemoveListener(TargetRotationReachedAndMissedATap);
         StartTutor();
     }
 

@@ -91,6 +91,11 @@ public class DevSceneTests : GameTest
         Assert.Contains("BlueprintBuilder/Springboard(Clone) (0.00, 1.00, 0.00)", rebuilt);
         Assert.Contains("BlueprintBuilder/Ammo(Clone) (1.00, 5.00, 0.00)", rebuilt);
         Assert.Equal(30f, Find<Springboard>().transform.eulerAngles.z, 3);
+
+        // A zone without ammo captured into the same asset leaves no ammo behind.
+        Object.DestroyImmediate(Find<Ammo>().gameObject);
+        Assert.Contains("AmmoPosition = (0.00, 0.00, 0.00)", Run("click BlueprintBuilder.CreateBlueprint"));
+        Assert.DoesNotContain("Ammo", Run("click BlueprintBuilder.BuildZoneBySelectedBlueprint", "objects"));
     }
 
     [Fact]

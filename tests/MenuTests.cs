@@ -73,6 +73,24 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void J2_ARestartInSlowMotionStartsCleanAndCountsEachTapOnce()
+    {
+        Load("TutorialScene");
+        Run("wait 0.3", "tap", "wait 1.2");
+        for (int step = 0; step < 8 && Time.timeScale == 1f; step++) Run("wait 0.05");
+        Assert.Equal(0.05f, Time.timeScale);
+        Find<WeaponManager>().GetActiveInstance().SetPosition(Find<TutorialResetTrigger>().transform.position);
+        Run("wait 0.5");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0, Find<TutorialController>().TapsInTutor);
+
+        Run("wait 0.3", "tap", "wait 1.2");
+        for (int step = 0; step < 8 && Time.timeScale == 1f; step++) Run("wait 0.05");
+        Run("tap");
+        Assert.Equal(2, Find<TutorialController>().TapsInTutor);
+    }
+
+    [Fact]
     public void J2_OnceFinishedTheResetTriggerOnlyTurnsTheWeaponsOff()
     {
         PlayToTheEnd();

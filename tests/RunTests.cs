@@ -108,6 +108,36 @@ namespace RunTests
             Assert.DoesNotContain("rifle.wav", Run("wait 0.5"));
         }
 
+        private static void Finger(int id, TouchPhase phase) => Input.touches = new[] { new Touch { fingerId = id, phase = phase } };
+
+        [Fact]
+        public void AHoldFollowsItsFingerByIdAndEndsWhenCancelled()
+        {
+            // Finger 1 alone, as when finger 0 has lifted: its id is not its index.
+            Begin(1);
+            Pin();
+            Finger(1, TouchPhase.Began);
+            Run("wait 0.02");
+            Finger(1, TouchPhase.Stationary);
+            Assert.InRange(Count(Run("wait 0.5"), "[sound rifle.wav]"), 3, 6);
+            Finger(1, TouchPhase.Canceled);
+            Run("wait 0.02");
+            Input.touches = new Touch[0];
+            string after = Run("wait 0.5");
+            Assert.DoesNotContain("rifle.wav", after);
+            Assert.DoesNotContain("Exception", after);
+
+            ManagersList.RemoveAll();
+            Begin();
+            Pin();
+            Finger(1, TouchPhase.Began);
+            Assert.Contains("[sound pistol.wav]", Run("wait 0.02"));
+            Finger(1, TouchPhase.Ended);
+            Run("wait 0.02");
+            Input.touches = new Touch[0];
+            Assert.Contains("[sound pistol.wav]", Run("wait 0.3", "tap"));
+        }
+
         [Fact]
         public void EmptyMagazineGivesNoAmmoAndRedFlash()
         {
@@ -635,21 +665,29 @@ namespace RunTests
         }
 
         [Fact]
-        public void BulletsWrapAtTheSidesAndGoBackAtTheBottom()
+        public void BulletsRicochetOffTheSidesAndTopAndGoBackAtTheBottom()
         {
             Begin();
             Pin();
             Bullet bullet = Bullet.Pool.GetInstance();
             bullet.Setup(new Vector3(5.5f, 3, 0), new Vector3(10, 3, 0));
             Assert.Contains("[sound ricochet", Run("wait 0.02"));
-            Assert.Equal(-6, bullet.transform.position.x, 1);
+            Assert.Equal(6, bullet.transform.position.x, 1);
             Assert.Equal(3, bullet.transform.position.y, 3);
             Assert.Equal(5.625f, Assert.Single(Active<BulletImpactParticle>()).transform.position.x, 3);
             Run("wait 0.1");
             Assert.True(bullet.gameObject.activeSelf);
-            Assert.InRange(bullet.transform.position.x, -5.625f, 5.625f);
+            Assert.Equal(3, bullet.transform.position.x, 1); // heading left now
             Run("wait 2");
             Assert.False(bullet.gameObject.activeSelf);
+
+            bullet = Bullet.Pool.GetInstance();
+            float top = Find<CameraFollow>().GetCameraY() + 10;
+            bullet.Setup(new Vector3(0, top - 0.2f, 0), new Vector3(0, top + 10, 0));
+            Assert.Contains("[sound ricochet", Run("wait 0.02"));
+            Run("wait 0.1");
+            Assert.True(bullet.gameObject.activeSelf);
+            Assert.InRange(bullet.transform.position.y, top - 3.5f, top - 2); // heading down now
 
             bullet = Bullet.Pool.GetInstance();
             bullet.Setup(new Vector3(0, 0, 0), new Vector3(1, -10, 0));
