@@ -7,6 +7,14 @@ public class MenuTests : GameTest
 {
     private const string TapToShoot = "Canvas/TapToShoot";
 
+    /// <summary>Waits until the gun has spun far enough for the slow-motion window.</summary>
+    private void WaitForSlowMotion()
+    {
+        Run("wait 1.2");
+        for (int step = 0; step < 8 && Time.timeScale == 1f; step++) Run("wait 0.05");
+        Assert.Equal(0.05f, Time.timeScale);
+    }
+
     /// <summary>First tap, then four taps each timed inside the slow-motion window.</summary>
     private void PlayToTheEnd()
     {
@@ -14,9 +22,7 @@ public class MenuTests : GameTest
         Run("wait 0.3", "tap");
         for (int i = 1; i < 5; i++)
         {
-            Run("wait 1.2");
-            for (int step = 0; step < 8 && Time.timeScale == 1f; step++) Run("wait 0.05");
-            Assert.Equal(0.05f, Time.timeScale);
+            WaitForSlowMotion();
             Assert.Equal("\"TAP TO SHOOT\"", Screen(TapToShoot));
             Run("tap");
             Assert.Equal(1f, Time.timeScale);
@@ -76,16 +82,15 @@ public class MenuTests : GameTest
     public void J2_ARestartInSlowMotionStartsCleanAndCountsEachTapOnce()
     {
         Load("TutorialScene");
-        Run("wait 0.3", "tap", "wait 1.2");
-        for (int step = 0; step < 8 && Time.timeScale == 1f; step++) Run("wait 0.05");
-        Assert.Equal(0.05f, Time.timeScale);
+        Run("wait 0.3", "tap");
+        WaitForSlowMotion();
         Find<WeaponManager>().GetActiveInstance().SetPosition(Find<TutorialResetTrigger>().transform.position);
         Run("wait 0.5");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, Find<TutorialController>().TapsInTutor);
 
-        Run("wait 0.3", "tap", "wait 1.2");
-        for (int step = 0; step < 8 && Time.timeScale == 1f; step++) Run("wait 0.05");
+        Run("wait 0.3", "tap");
+        WaitForSlowMotion();
         Run("tap");
         Assert.Equal(2, Find<TutorialController>().TapsInTutor);
     }
