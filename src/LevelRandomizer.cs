@@ -14,7 +14,7 @@ public class LevelRandomizer : MonoBehaviour
         _currentSpringAppearanceP = DefaultSpringAppearanceP;
 
         _currentZoneForTrickster = 0;
-        _currentTtricksterProb = 0;
+        _currentTricksterProb = 0;
 
         CurrentAmmoSpawnP = InitialAmmoSpawnP;
         PofDecresing = 0;
@@ -76,17 +76,17 @@ public class LevelRandomizer : MonoBehaviour
         }
         else
         {
-            if (_currentTtricksterProb != MaxTricksterProb)
+            if (_currentTricksterProb != MaxTricksterProb)
             {
                 _currentZoneForTrickster++;
                 if (_currentZoneForTrickster == ZonesToInreaseTricksterProb)
                 {
                     _currentZoneForTrickster = 0;
-                    _currentTtricksterProb++;
+                    _currentTricksterProb++;
                 }
             }
             int rand = Random.Range(0, 100);
-            if (_currentTtricksterProb > rand)
+            if (_currentTricksterProb > rand)
             {
                 _previousZoneContainsTrickster = true;
                 return true;
@@ -109,7 +109,7 @@ public class LevelRandomizer : MonoBehaviour
     private ZoneBlueprint _previousBlueprint;
 
     private int _currentZoneForTrickster = 0;
-    private int _currentTtricksterProb = 0;
+    private int _currentTricksterProb = 0;
     private bool _previousZoneContainsTrickster = false;
 
 

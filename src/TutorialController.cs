@@ -119,8 +119,8 @@ public class TutorialController : MonoBehaviour
         // The weapon hangs still until the first tap turns gravity on.
         SingletonManager<WeaponManager>.Instance.GetActiveInstance().GetRigidbody().useGravity = false;
         TutorialRotationSniffer.ActiveWeaponLink = SingletonManager<WeaponManager>.Instance.GetActiveInstance();
-        TutorialRotationSniffer.WeaponTransfom = SingletonManager<WeaponManager>.Instance.GetActiveInstance().GetComponent<Transform>();
-        TutorialRotationSniffer.PreviousUp = TutorialRotationSniffer.WeaponTransfom.transform.up;
+        TutorialRotationSniffer.WeaponTransform = SingletonManager<WeaponManager>.Instance.GetActiveInstance().GetComponent<Transform>();
+        TutorialRotationSniffer.PreviousUp = TutorialRotationSniffer.WeaponTransform.transform.up;
         // The first slow motion starts after 345 degrees of spin.
         TutorialRotationSniffer.TargetRotation = 345f;
         TutorialRotationSniffer.RotationValue = 0f;

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 public class TutorialRotationSniffer : MonoBehaviour {
 
     public static Weapon ActiveWeaponLink = null;
-    public static Transform WeaponTransfom;
+    public static Transform WeaponTransform;
     public static Vector3 PreviousUp;
     public static float RotationValue;
     public static float TargetRotation;
@@ -22,7 +22,7 @@ public class TutorialRotationSniffer : MonoBehaviour {
 	
     public void Update ()
     {
-        Vector3 localUp = WeaponTransfom.transform.up;
+        Vector3 localUp = WeaponTransform.transform.up;
         // Angle between successive up vectors is unsigned, so turning either way adds to the
         // total.
         RotationValue += Vector3.Angle(PreviousUp, localUp);
