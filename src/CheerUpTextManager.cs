@@ -91,7 +91,7 @@ public class CheerUpTextManager : SingletonManager<CheerUpTextManager>
             {
                 // Step to the next message when the roll repeats the last one, wrapping to index 0
                 // past the end; with a single message this lands on the same one again.
-                id = (++id) % ShootingMessages.Length;
+                id = (id + 1) % ShootingMessages.Length;
             }
             _cheerUpText.text = ShootingMessages[id];
             _cheerUpAnimator.Play("cheerUpanimation");

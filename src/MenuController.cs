@@ -107,7 +107,7 @@ public class MenuController : MonoBehaviour {
 
     public void SelectNextWeapon() {
         // Wraps to 0 after the last weapon, e.g. index 2 of 3 becomes 0.
-        _selectedWeapon = (_selectedWeapon += 1) % MainWeaponList.Count;
+        _selectedWeapon = (_selectedWeapon + 1) % MainWeaponList.Count;
         SelectWeapon();
     }
 

@@ -30,8 +30,7 @@ public class ObjectPool<T> where T : MonoBehaviour
 		while(_size < _capacity)
 		{
 			GameObject newPooledObject = GameObject.Instantiate(_pooledObject);
-			T temp = newPooledObject.GetComponent<T>();
-			ReturnToPool(temp);
+			ReturnToPool(newPooledObject.GetComponent<T>());
 		}
 	}
 

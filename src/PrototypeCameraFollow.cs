@@ -28,6 +28,6 @@ public class PrototypeCameraFollow : MonoBehaviour
 	public void ResetCamera()
 	{
 	    var desiredPosition = new Vector3(0f, Gun.transform.position.y - Offset, -10f);
-	    transform.position = desiredPosition;;
+	    transform.position = desiredPosition;
 	}
 }

@@ -241,20 +241,20 @@ public void Reset()
     public void TurnOnSecondInstance(float side)
     {
         float difference = 0;
-        Vector3 temp = ActiveInstance.GetPosition();
+        Vector3 newPosition = ActiveInstance.GetPosition();
 
         if (side < 0)
         {
             difference = _leftScreenBoundary - ActiveInstance.GetPosition().x;
-            temp.x = _rightScreenBoundary - difference;
+            newPosition.x = _rightScreenBoundary - difference;
         }
         else
         {
             difference = _rightScreenBoundary - ActiveInstance.GetPosition().x;
-            temp.x = _leftScreenBoundary - difference;
+            newPosition.x = _leftScreenBoundary - difference;
         }
 
-        InactiveInstance.SetPosition(temp);
+        InactiveInstance.SetPosition(newPosition);
         InactiveInstance.SetRotation(ActiveInstance.GetRotation());
         InactiveInstance.CloneRigidbodyState(ActiveInstance.GetRigidbody());
 
