@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The development scenes (J19-J25), driven through the host's commands.</summary>
+/// <summary>The development scenes, driven through the host's commands.</summary>
 public class DevSceneTests : GameTest
 {
     [Fact]

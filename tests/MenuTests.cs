@@ -31,7 +31,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_FiveTimedTapsFinishTheTutorialThenClaimAndExit()
+    public void Tutorial_FiveTimedTapsFinishTheTutorialThenClaimAndExit()
     {
         PlayToTheEnd();
         Run("wait 0.1");
@@ -49,7 +49,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_TheGunFloatsUntilTheFirstTapAndCoinsVanishWithASound()
+    public void Tutorial_TheGunFloatsUntilTheFirstTapAndCoinsVanishWithASound()
     {
         Load("TutorialScene");
         Run("wait 1");
@@ -64,7 +64,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_FallingIntoTheResetTriggerRestartsTheTutorialWithItsCoins()
+    public void Tutorial_FallingIntoTheResetTriggerRestartsTheTutorialWithItsCoins()
     {
         Load("TutorialScene");
         Run("wait 0.3", "tap", "wait 0.8");
@@ -79,7 +79,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_ARestartInSlowMotionStartsCleanAndCountsEachTapOnce()
+    public void Tutorial_ARestartInSlowMotionStartsCleanAndCountsEachTapOnce()
     {
         Load("TutorialScene");
         Run("wait 0.3", "tap");
@@ -96,7 +96,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_OnceFinishedTheResetTriggerOnlyTurnsTheWeaponsOff()
+    public void Tutorial_OnceFinishedTheResetTriggerOnlyTurnsTheWeaponsOff()
     {
         PlayToTheEnd();
         Run("wait 8");
@@ -122,7 +122,7 @@ public class MenuTests : GameTest
     private float CarouselX => Find<SnapScrolling>().transform.localPosition.x;
 
     [Fact]
-    public void J3_MenuStartShowsCoinsBestScoreWeaponSkinsAndSignsInOncePerRun()
+    public void Menu_StartShowsCoinsBestScoreWeaponSkinsAndSignsInOncePerRun()
     {
         ApplicationModel.GoogleServicesActivated = false;
         PlayerPrefs.SetInt("tutor", 1);
@@ -148,7 +148,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_NextAndPreviousWeaponWrapAtBothEnds()
+    public void Weapons_NextAndPreviousWeaponWrapAtBothEnds()
     {
         Menu();
         Run("click MenuController.SelectNextWeapon", "wait 0.1");
@@ -167,7 +167,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_DraggingCoastsSnapsAndShowsWhatTheSkinAllows()
+    public void Skins_DraggingCoastsSnapsAndShowsWhatTheSkinAllows()
     {
         Menu(coins: 300);
         Assert.Contains("[sound skinswitch.wav]", Run("drag -350"));
@@ -191,7 +191,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J6_BuyingASkinForCoinsTakesAndSavesThemOrShakesWhenTooFew()
+    public void Coins_BuyingASkinForCoinsTakesAndSavesThemOrShakesWhenTooFew()
     {
         Menu(coins: 300);
         Run("drag -350", "wait 1", "click MenuController.HitActionButton");
@@ -209,7 +209,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J6_BuyingTheRiflesFirstSkinUnlocksTheRifle()
+    public void Coins_BuyingTheRiflesFirstSkinUnlocksTheRifle()
     {
         Menu(coins: 600);
         Run("click MenuController.SelectNextWeapon", "wait 0.1", "click MenuController.HitActionButton");
@@ -221,7 +221,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J7_EachFinishedAdCountsAndTheLastUnlocksTheSkin()
+    public void Ads_EachFinishedAdCountsAndTheLastUnlocksTheSkin()
     {
         Menu();
         Run("drag -700", "wait 1");
@@ -239,7 +239,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J8_PlayHandsTheSelectedWeaponAndSkinToTheGame()
+    public void Play_HandsTheSelectedWeaponAndSkinToTheGame()
     {
         Menu(0, "pistol_gold");
         Run("drag -350", "wait 1", "click MenuController.HitActionButton");
@@ -250,7 +250,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J9_SettingsToggleApplySaveAndSilenceSoundAndVibration()
+    public void Settings_ToggleApplySaveAndSilenceSoundAndVibration()
     {
         Menu();
         Run("click MenuUIManager.ShowSettingsLayout");
@@ -277,7 +277,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J10_EscapeShowsTheExitLayoutAndClosingQuits()
+    public void Exit_EscapeShowsTheExitLayoutAndClosingQuits()
     {
         Menu();
         Run("key Escape");
@@ -288,7 +288,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J11_LeaderboardReportsTheSavedBestScore()
+    public void Leaderboard_ReportsTheSavedBestScore()
     {
         ApplicationModel.GoogleServicesActivated = false;
         PlayerPrefs.SetInt("bestScore", 987654);
@@ -296,7 +296,7 @@ public class MenuTests : GameTest
         Assert.Contains("leaderboard LEADERBOARD_ID_PLACEHOLDER: you 987654", Run("click MenuController.ShowLeaderboard"));
     }
 
-    // Rules the jobs rest on.
+    // Rules the menu rests on.
 
     [Fact]
     public void ActionButton_OwnedSkinsPlayAKeyNotOneKeepsTheActionAndNoAdLocks()

@@ -1,4 +1,4 @@
-// Tests of a run in GameScene (jobs J12-J18) and of the rules they rest on: pools, queue,
+// Tests of a run in GameScene and of the rules they rest on: pools, queue,
 // level randomizer, weapon manager, camera follow, rewards, audio and bullets.
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +74,6 @@ namespace RunTests
         }
     }
 
-    // J12
     public class PlayTests : RunTest
     {
         [Fact]
@@ -170,7 +169,6 @@ namespace RunTests
         }
     }
 
-    // J13
     public class LevelTests : RunTest
     {
         [Fact]
@@ -241,7 +239,6 @@ namespace RunTests
         }
     }
 
-    // J14
     public class PickupTests : RunTest
     {
         [Fact]
@@ -321,7 +318,7 @@ namespace RunTests
         }
     }
 
-    // J15, J16, J17 and GameController's rewards
+    // The end of a run, claims, restarts and GameController's rewards
     public class EndTests : RunTest
     {
         private string EndWithCoins(int coins)
@@ -443,7 +440,7 @@ namespace RunTests
         }
     }
 
-    // J18 and AudioManager's rules
+    // Audio and AudioManager's rules
     public class AudioTests : RunTest
     {
         [Fact]
