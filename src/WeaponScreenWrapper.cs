@@ -99,8 +99,9 @@ public class WeaponScreenWrapper : MonoBehaviour
         _torqueForce = SingletonManager<WeaponManager>.Instance._WeaponGameplayInfo.TorqueForce;
         _torqueForceDropCoeff = SingletonManager<WeaponManager>.Instance._WeaponGameplayInfo.TorqueForceDropCoeff;
         _horizontalMovementReduction = SingletonManager<WeaponManager>.Instance._WeaponGameplayInfo.HorizontalForceReduction;
-}
-public void Reset()
+    }
+
+    public void Reset()
     {
         ActiveInstance.SetTransformStartingValues();
         ActiveInstance.ResetRigidbodyVelocity();
