@@ -120,7 +120,7 @@ public class TutorialController : MonoBehaviour
         SingletonManager<WeaponManager>.Instance.GetActiveInstance().GetRigidbody().useGravity = false;
         TutorialRotationSniffer.ActiveWeaponLink = SingletonManager<WeaponManager>.Instance.GetActiveInstance();
         TutorialRotationSniffer.WeaponTransform = SingletonManager<WeaponManager>.Instance.GetActiveInstance().GetComponent<Transform>();
-        TutorialRotationSniffer.PreviousUp = TutorialRotationSniffer.WeaponTransform.transform.up;
+        TutorialRotationSniffer.PreviousUp = TutorialRotationSniffer.WeaponTransform.up;
         // The first slow motion starts after 345 degrees of spin.
         TutorialRotationSniffer.TargetRotation = 345f;
         TutorialRotationSniffer.RotationValue = 0f;

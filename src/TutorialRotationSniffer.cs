@@ -22,7 +22,7 @@ public class TutorialRotationSniffer : MonoBehaviour {
 	
     public void Update ()
     {
-        Vector3 localUp = WeaponTransform.transform.up;
+        Vector3 localUp = WeaponTransform.up;
         // Angle between successive up vectors is unsigned, so turning either way adds to the
         // total.
         RotationValue += Vector3.Angle(PreviousUp, localUp);
